@@ -61,9 +61,9 @@ public class SDKManager : MonoBehaviour
                     adnum_2[3] = "66005";
 
                     // Each group passes four slot ids, which go to Java as a string array, so this
-                    // uses InitializeAds2 rather than InitializeAds.
-                    InitializeAds2("UInitMultipleNativeInterstitialAd", ao, adnum_1, "675", 1001, 2);
-                    InitializeAds2("UInitMultipleNativeInterstitialAd", ao, adnum_2, "674", 2001, 2);
+                    // uses InitializeMultipleAds rather than InitializeAds.
+                    InitializeMultipleAds("UInitMultipleNativeInterstitialAd", ao, adnum_1, "675", 1001, 2);
+                    InitializeMultipleAds("UInitMultipleNativeInterstitialAd", ao, adnum_2, "674", 2001, 2);
                 }
                 else if (symbol == "VIVO")
                 {
@@ -240,7 +240,7 @@ public class SDKManager : MonoBehaviour
     {
         ao.Call(Method, ao, adId, openId, gravity, limit);
     }
-    private void InitializeAds2(string Method, AndroidJavaObject ao, string[] adId, string openId, int gravity, int limit)
+    private void InitializeMultipleAds(string Method, AndroidJavaObject ao, string[] adId, string openId, int gravity, int limit)
     {
         ao.Call(Method, ao, adId, openId, gravity, limit);
     }
