@@ -189,12 +189,12 @@ public class SDKManager : MonoBehaviour
                     backButtonTimer = 0;
                     if (Application.platform == RuntimePlatform.Android)
                     {
-                        AndroidJavaClass makeToast = new AndroidJavaClass("android.widget.Toast");
+                        AndroidJavaClass toastClass = new AndroidJavaClass("android.widget.Toast");
                         // Toast has to be built and shown on the Android UI thread, not Unity's
                         // thread, so the call is posted through runOnUiThread.
                         ao.Call("runOnUiThread", new AndroidJavaRunnable(() =>
                         {
-                            makeToast.CallStatic<AndroidJavaObject>("makeText", ao, "再按一次退出", makeToast.GetStatic<int>("LENGTH_SHORT")).Call("show");
+                            toastClass.CallStatic<AndroidJavaObject>("makeText", ao, "再按一次退出", toastClass.GetStatic<int>("LENGTH_SHORT")).Call("show");
                         }));
                     }
                 }
@@ -252,16 +252,16 @@ public class SDKManager : MonoBehaviour
 
     public void showAd(int ID = 0)
     {
-        string val = ao.Call<string>("getChannel");
-        if (val == "oppo")
+        string channel = ao.Call<string>("getChannel");
+        if (channel == "oppo")
         {
 
         }
-        else if (val == "vivo")
+        else if (channel == "vivo")
         {
 
         }
-        else if (val == "4399")
+        else if (channel == "4399")
         {
 
         }
