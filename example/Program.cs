@@ -1,4 +1,4 @@
-// The start: plays the host's part for one channel on the stand-in in stubs/. Unity's scene and
+// Plays the host's part for one channel on the stand-in in stubs/. Unity's scene and
 // frames, the game's calls, the Android activity's answers and callbacks, and the player's back key.
 // Usage: dotnet run --project example -- <symbol>
 using System;
